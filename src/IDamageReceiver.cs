@@ -1,0 +1,4 @@
+public interface IDamageReceiver
+{
+	void ReceiveDamage(float damage);
+}
