@@ -18,6 +18,7 @@ public class GameGUIController : MonoBehaviour {
 	public Button restartButton;
 	public GUIStyle fullScreenButton;
 	public GameObject fadePlane;
+	public string portalAddress = "http://www.scoreportal.example/serverside/oyunOynaPanel.php?gameid=45&Score=";
 
 	bool isDead;
 	bool hasSentScore = false;
@@ -30,7 +31,9 @@ public class GameGUIController : MonoBehaviour {
 		
 		Screen.showCursor = false;
 
-		sc = new GameObject("ScoreCarrier").AddComponent<ScoreCarrier>();
+		GameObject carrier = GameObject.Find("ScoreCarrier");
+		sc = carrier ? carrier.GetComponent<ScoreCarrier>() : new GameObject("ScoreCarrier").AddComponent<ScoreCarrier>();
+		DontDestroyOnLoad(sc.gameObject);
 	}
 	
 	void Update () {
@@ -71,6 +74,7 @@ public class GameGUIController : MonoBehaviour {
 		inputEnabled = true;
 		
 		isDead = true;
+		sc.score = Score.GetScore();
 	}
 
 	public void Disable()
@@ -161,7 +165,7 @@ public class GameGUIController : MonoBehaviour {
 	}
 
 	IEnumerator SendS() {
-		WWW sendScore = new WWW ("http://www.scoreportal.example/serverside/oyunOynaPanel.php?gameid=45&Score=" + Score.GetScore());
+		WWW sendScore = new WWW (portalAddress + Score.GetScore());
 		yield return sendScore;
 		if (sendScore.error == null) {
 			hasSentScore = true;

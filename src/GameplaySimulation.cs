@@ -125,9 +125,13 @@ public class GameplaySimulation : MonoBehaviour {
 	}
 	
 	private void OpenDataStream() {
+		writer = new StreamWriter("SimulationData.csv");
 	}
 	
 	private void CloseDataStream() {
+		if(writer != null)
+			writer.Close();
+		writer = null;
 	}
 	
 	private void EndSimulation() {
@@ -139,7 +143,7 @@ public class GameplaySimulation : MonoBehaviour {
 	}
 	
 	void OnDisable() {
-		
+		CloseDataStream();
 	}
 	
 	#endregion

@@ -30,6 +30,12 @@ public class MenuController : MonoBehaviour {
 			case "nasiloynanir":
 				StartCoroutine(OpenPlane(howToPlane));
 				break;
+			case "ayarlar":
+				StartCoroutine(OpenPlane(settingsPlane));
+				break;
+			case "ekstralar":
+				StartCoroutine(OpenPlane(extrasPlane));
+				break;
 			case "yapim":
 				Application.OpenURL("http://www.studio.example");
 				break;
@@ -74,6 +80,15 @@ public class MenuController : MonoBehaviour {
 		switch (colName) {
 			case "FadePlane":
 				StartCoroutine(CloseCurrentPlane());
+				break;
+			case "dusuk":
+			case "orta":
+			case "yuksek":
+				SetQuality(colName);
+				break;
+			default:
+				if (currentOpenPlane==extrasPlane)
+					StartCoroutine(extras.PlaneClicked(col));
 				break;
 		}
 	}

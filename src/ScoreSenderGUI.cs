@@ -24,6 +24,7 @@ public class ScoreSenderGUI : MonoBehaviour {
 	public Vector2 cursorSize = new Vector2(32f, 32f);
 	public Vector2 cursorOffset = new Vector2(0f, -5f);
 	public Texture2D cursorTexture;
+	public string serverAddress = "http://192.168.1.16/server.php";
 
 	void Start () {
 		// Do we have a global score carrier? If so, save its reference to guarantee the score is sent.
@@ -63,6 +64,11 @@ public class ScoreSenderGUI : MonoBehaviour {
 			}
 			
 			GUILayout.Space(30f);
+			
+			GUILayout.Label("Kullanıcı adı:");
+			username = GUILayout.TextField(username);
+			GUILayout.Label("Şifre:");
+			password = GUILayout.PasswordField(password, '*');
 			
 			GUI.enabled = (!sendInProgress && !sendSuccessful);
 			
@@ -110,7 +116,7 @@ public class ScoreSenderGUI : MonoBehaviour {
 		formData.AddField("userName", username);
 		formData.AddField("score", sc.score);
 		
-		request = new WWW("http://192.168.1.16/server.php", formData);
+		request = new WWW(serverAddress, formData);
 		
 		sendInProgress = true;
 		statusMessage = "Skor gönderiliyor...";
