@@ -4,6 +4,6 @@ namespace Example
 {
 	public static partial class Levels
 	{
-		static void Game() { }
+		static void Game() { Enemies(); }
 	}
 }
