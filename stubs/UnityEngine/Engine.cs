@@ -217,8 +217,9 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (go != null) {
 				foreach (Transform child in go.transform) DestroyNow(child.gameObject);
-				foreach (Component c in go.components.ToArray()) DestroyNow(c);
+				foreach (Component c in go.components.ToArray()) if (!(c is Transform)) DestroyNow(c);
 				go.destroyed = true;
+				DestroyNow(go.transform);
 				objects.Remove(go);
 				return;
 			}
