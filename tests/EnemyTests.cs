@@ -10,9 +10,7 @@ public class EnemyTests
 	// The Game level without its intro; the enemy manager stopped and its first spawner gone.
 	static EnemyManager Load(bool manager = false)
 	{
-		Levels.SkipIntro = true;
-		Host.Load("Game");
-		Levels.SkipIntro = false;
+		Host.LoadGame();
 		Random.seed = 3;
 		EnemyManager m = EnemyManager.singleton;
 		m.enabled = manager;

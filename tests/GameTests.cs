@@ -11,9 +11,8 @@ public class GameTests
 	// Loads the level; without the intro, the enemy side is switched off: only the player acts.
 	static Player Start(bool skipIntro = true)
 	{
-		Levels.SkipIntro = skipIntro;
-		Host.Load("Game");
-		Levels.SkipIntro = false;
+		if (skipIntro) Host.LoadGame();
+		else Host.Load("Game");
 		if (skipIntro && EnemyManager.singleton) EnemyManager.singleton.gameObject.SetActiveRecursively(false);
 		return Player.singleton;
 	}

@@ -21,6 +21,14 @@ static class Host
 		Commands.Run("load " + level);
 	}
 
+	// The Game level without its intro.
+	public static void LoadGame()
+	{
+		Levels.SkipIntro = true;
+		Load("Game");
+		Levels.SkipIntro = false;
+	}
+
 	public static void Do(params string[] commands) { foreach (string c in commands) Commands.Run(c); }
 
 	public static string Log { get { return log.ToString(); } }
