@@ -78,7 +78,6 @@ namespace UnityEngine
 			Input.BeginFrame();
 			Time.deltaTime = FrameStep * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.frameCount++;
 			RunStarts();
 			if (Time.fixedDeltaTime > 0 && Time.timeScale > 0) {
 				float dt = Time.deltaTime;

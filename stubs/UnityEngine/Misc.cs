@@ -10,11 +10,10 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time, deltaTime, timeScale = 1, fixedDeltaTime = 0.02f;
-		public static int frameCount;
-		internal static void Reset() { time = deltaTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; }
+		internal static void Reset() { time = deltaTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
 	}
 
-	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, C, L, P, LeftBracket, Backslash, RightBracket, Equals, UpArrow, DownArrow, RightArrow, LeftArrow }
+	public enum KeyCode { None, Escape, C, L, P, LeftBracket, Backslash, RightBracket, Equals, RightArrow, LeftArrow }
 
 	public static class Input
 	{
@@ -53,7 +52,7 @@ namespace UnityEngine
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, WindowsEditor }
 
 	public static class Application
 	{
@@ -126,7 +125,6 @@ namespace UnityEngine
 		public WWW(string url) { request = client.GetAsync(url); }
 		public WWW(string url, WWWForm form) { request = client.PostAsync(url, new FormUrlEncodedContent(form.fields)); }
 
-		public bool isDone { get { return request == null; } }
 		public string text { get { Wait(); return body; } }
 		public string error { get { Wait(); return failure; } }
 
