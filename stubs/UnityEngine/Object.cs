@@ -36,11 +36,6 @@ namespace UnityEngine
 			GameObject copy = Engine.Clone(source, position, rotation);
 			return original is Component ? copy.GetComponent(original.GetType()) : copy;
 		}
-		public static Object Instantiate(Object original)
-		{
-			GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
-			return Instantiate(original, source.transform.position, source.transform.rotation);
-		}
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, Time.time + t); }
 		public static void DontDestroyOnLoad(Object obj)

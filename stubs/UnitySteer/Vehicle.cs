@@ -21,15 +21,10 @@ namespace UnitySteer
 			set { speed = value; }
 		}
 
-		// Gathered in Awake; gathered again if still empty when first asked for.
+		// Gathered in Awake.
 		public Steering[] Steerings
 		{
-			get
-			{
-				if (steerings == null || steerings.Length == 0)
-					steerings = GetComponents<Steering>();
-				return steerings;
-			}
+			get { return steerings; }
 		}
 
 		public Vector3 Velocity
