@@ -120,7 +120,7 @@ namespace Example
 			go.layer = 11;
 			Box(go, new Vector3(1, 2, 1)).center = new Vector3(0, 1, 0);
 			MyAutonomousVehicle vehicle = Add<MyAutonomousVehicle>(go);
-			vehicle.MaxSpeed = 3;
+			vehicle.MaxSpeed = isBoss ? 0.8f : 3;	// it keeps its speed while firing: slow, it fires again before it kicks
 			vehicle.MaxForce = 10;
 			Add<PathFollower>(go);
 			Add<SteerForTarget>(go);

@@ -70,9 +70,9 @@ namespace Example
 			player.specialAttachExplosionPrefab = GameEffect("SpecialAttackExplosion");
 			player.minimumProjectileSpeed = 10;
 			player.maximumProjectileSpeed = 30;
-			player.basicAttackDamage = 10;
-			player.biggerBasicAttackDamage = 20;
-			player.chargeAttackDamage = 40;
+			player.basicAttackDamage = 2;
+			player.biggerBasicAttackDamage = 4;
+			player.chargeAttackDamage = 8;
 			player.specialAttackDamage = 100;
 			player.specialAttackRadius = 10;
 			player.chargeMinimumLoopTime = 0.5f;

@@ -134,13 +134,15 @@ public class EnemyTests
 		Assert.Equal(new Vector3(7, 8, 20), path.Pathway.path[0].To.AbsolutePosition);
 		Host.Do("wait 3");
 		float volume = music.volume;
-		Assert.True(Player.singleton.Health < 100 && volume > 0.05f && near.animation.IsPlaying("action1_kick_hit"));
+		Assert.True(Player.singleton.Health < 100 && volume > 0.05f && State(near) == "attack");
 		Host.Do("wait 3");
 		Assert.True(far.transform.position.x > 4 && Mathf.Abs(far.transform.position.z - 20) < 2);	// east of the rock
+		Vector3 at = far.transform.position;
+		far.ReceiveDamage(Player.singleton.basicAttackDamage);	// walking, hit by a fireball it survives
+		Host.Do("wait 0.2");
+		Assert.True(far.animation.IsPlaying("takehit") && far.Health > 0 && Vector3.Distance(at, far.transform.position) < 0.01f);
 		Host.Do("wait 8");
 		Assert.True(State(far) == "attack" && music.volume > volume + 0.05f);
-		near.ReceiveDamage(1);
-		Assert.True(near.animation.IsPlaying("takehit"));
 		near.ReceiveDamage(10);
 		Assert.True(Score.GetScore() == 100 && new[] { "death1", "death2", "death3", "death4" }.Any(near.animation.IsPlaying));
 		Host.Do("wait 1.6");
@@ -159,17 +161,16 @@ public class EnemyTests
 	{
 		Load();
 		Player p = Player.singleton;
-		Boss b = Make<Boss>(EnemyManager.singleton.bossDecoyPrefab.GetComponent<DecoyBoss>().bossPrefab, 0, 9);
+		Boss b = Make<Boss>(EnemyManager.singleton.bossDecoyPrefab.GetComponent<DecoyBoss>().bossPrefab, 0, 12);
 		ParticleEmitter gun = b.bulletEmitter;
-		Host.Do("wait 1");
+		Host.Do("wait 6");	// walks into range
 		Assert.True(gun.emit && b.animation.IsPlaying("shoot2_loop_event") && p.Health < 100);
 		Host.Do("wait 5");
 		float health = p.Health;
 		Assert.True(!gun.emit && b.animation.IsPlaying("idle_2"));
-		Host.Do("wait 2");
+		Host.Do("wait 2");	// a second volley before it closes in
 		Assert.True(gun.emit && p.Health < health);
-		b.transform.position = new Vector3(0, 8, 2);
-		Host.Do("wait 6.5");
+		Host.Do("wait 7");
 		health = p.Health;
 		Assert.True(b.animation.IsPlaying("bosskick_event"));
 		Host.Do("wait 1");

@@ -64,7 +64,7 @@ public class GameTests
 		Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, 1 << 10);
 		Vector3 aim = (hit.point + Vector3.up * 2 - player.leftHand.position).normalized;
 		Assert.InRange(Vector3.Distance(aim, (ball.transform.position - player.leftHand.position).normalized), 0, 0.001f);
-		Assert.Equal(10, ball.Damage);
+		Assert.Equal(2, ball.Damage);
 		Host.Do("up");
 		Assert.False(player.animation.IsPlaying("basicLoop"));
 
@@ -72,20 +72,20 @@ public class GameTests
 		Host.Do("down", "wait 0.6");
 		Assert.True(player.rightHandFlamingSphere.active);
 		Assert.True(player.rightHandFlamingSphere.animation.IsPlaying("flamingSphereGrow"));
-		Host.Do("up", "wait 0.6");
-		Assert.Equal(40, Last("ChargedFireball(Clone)").Damage);
+		Host.Do("up", "wait 1");
+		Assert.Equal(8, Last("ChargedFireball(Clone)").Damage);
 		Assert.False(player.rightHandFlamingSphere.active);
-		int charged = Count("ChargedFireball(Clone)");
+		Assert.Equal(1, Count("ChargedFireball(Clone)"));	// one release, one throw
 		Host.Do("click", "wait 0.5");
 		Assert.False(player.rightHandFlamingSphere.active);
-		Assert.Equal(charged, Count("ChargedFireball(Clone)"));
+		Assert.Equal(1, Count("ChargedFireball(Clone)"));
 		Host.Do("wait 5");
 		Assert.Equal(Player.Attacks.basic, player.currentAttack);
 
 		player.PickupObtained(Pickup.PickupType.biggerBasic);
 		Host.Do("down", "wait 0.3", "up");
 		ball = Last("Fireball(Clone)");
-		Assert.Equal(20, ball.Damage);
+		Assert.Equal(4, ball.Damage);
 		Assert.Equal(1.4f, ball.transform.localScale.x, 4);
 		Host.Do("wait 6");
 		Assert.Equal(Player.Attacks.basic, player.currentAttack);

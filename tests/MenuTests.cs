@@ -122,13 +122,18 @@ public class MenuTests
 		UnityEngine.Random.seed = 3;
 		Host.Load("MainMenu");
 		var swamp = Host.Get<SwampFireMenuAnimationController>("SwampFire");
-		string played = "";
+		string played = "", playing = "";
 		bool sphereGrew = false;
 		GameObject fireball = null;
 		for (int i = 0; i < 420; i++) {
 			Host.Do("wait 0.0167");
+			string now = "";
 			foreach (AnimationState s in swamp.animation)
-				if (s.enabled && !played.EndsWith(s.name + " ")) played += s.name + " ";
+				if (s.enabled) {
+					now += s.name + " ";
+					if (!playing.Contains(s.name + " ")) played += s.name + " ";	// started in this frame
+				}
+			playing = now;
 			sphereGrew |= swamp.rightHandSphere.active && swamp.rightHandSphere.animation.IsPlaying("flamingSphereGrow");
 			if (ReferenceEquals(fireball, null) && (fireball = Host.Find("Fireball(Clone)")) != null)
 				Assert.Equal(swamp.leftHand.position, fireball.transform.position); // "left" comes first

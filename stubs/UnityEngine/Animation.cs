@@ -32,6 +32,8 @@ namespace UnityEngine
 		public int layer;
 		public WrapMode wrapMode;
 		public bool enabled;
+		internal int startFrame;
+		internal float fadeLeft = -1;	// fading out: the seconds left until it stops
 		public float length { get { return clip.length; } }
 		public float normalizedTime { get { return time / clip.length; } set { time = value * clip.length; } }
 	}
@@ -61,8 +63,15 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		// The others of the layer stop; a state that already plays keeps its time.
-		public bool Play(string animation)
+		// The others of the layer stop at once; a state that already plays keeps its time.
+		public bool Play(string animation) { return Start(animation, -1); }
+		// The others of the layer fade out over fadeLength, still playing, then stop.
+		public void CrossFade(string animation, float fadeLength) { Start(animation, fadeLength); }
+		public void CrossFade(string animation) { Start(animation, 0.3f); }
+		public void Stop() { foreach (AnimationState s in states) Halt(s); }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) Halt(s); }
+
+		bool Start(string animation, float fadeLength)
 		{
 			AnimationState s = this[animation];
 			if (s == null) {
@@ -70,14 +79,17 @@ namespace UnityEngine
 				return false;
 			}
 			foreach (AnimationState other in states)
-				if (other != s && other.layer == s.layer && other.enabled) { other.enabled = false; other.time = 0; }
+				if (other != s && other.layer == s.layer && other.enabled) {
+					if (fadeLength < 0) Halt(other);
+					else if (other.fadeLeft < 0) other.fadeLeft = fadeLength;
+				}
+			// A state (re)started in a frame moves from the next one.
+			if (!s.enabled) s.startFrame = Engine.Frame;
 			s.enabled = true;
+			s.fadeLeft = -1;
 			return true;
 		}
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation) { Play(animation); }
-		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
+		static void Halt(AnimationState s) { s.enabled = false; s.time = 0; s.fadeLeft = -1; }
 
 		internal void AutoPlay() { if (playAutomatically && clip != null) Play(); }
 
@@ -94,7 +106,8 @@ namespace UnityEngine
 		internal void Advance(float dt)
 		{
 			foreach (AnimationState s in states.ToArray()) {
-				if (!s.enabled || dt == 0) continue;
+				if (!s.enabled || dt == 0 || s.startFrame == Engine.Frame) continue;
+				if (s.fadeLeft >= 0 && (s.fadeLeft -= dt) <= 0) { Halt(s); continue; }
 				float len = s.clip.length, prev = s.time, cur = prev + dt * s.speed;
 				bool forward = s.speed >= 0;
 				if (s.wrapMode == WrapMode.Loop && len > 0) {
@@ -111,7 +124,7 @@ namespace UnityEngine
 				Fire(s, prev, ended ? (forward ? len : 0) : cur, ended);
 				if (!ended) s.time = cur;
 				else if (s.wrapMode == WrapMode.ClampForever) s.time = forward ? len : 0;
-				else if (s.enabled) { s.enabled = false; s.time = 0; }
+				else if (s.enabled) Halt(s);
 			}
 		}
 		void Fire(AnimationState s, float from, float to, bool includeEnd)

@@ -36,6 +36,7 @@ namespace UnityEngine
 		static float fixedTime;
 
 		public static int LoadedLevel { get; private set; }
+		internal static int Frame { get; private set; }
 		public static string LoadedLevelName { get { return levels[LoadedLevel].Key; } }
 		public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
 
@@ -75,6 +76,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			if (pendingLevel != null) LoadPending();
+			Frame++;
 			Input.BeginFrame();
 			Time.deltaTime = FrameStep * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -92,6 +94,7 @@ namespace UnityEngine
 			}
 			else fixedTime = Time.time;
 			Send("Update");
+			foreach (Coroutine co in coroutines.ToArray()) if (Ready(co)) Resume(co);
 			foreach (GameObject go in objects.ToArray()) {
 				if (!go.active) continue;
 				foreach (Component c in go.components.ToArray()) {
@@ -99,7 +102,6 @@ namespace UnityEngine
 					else if (c is ParticleEmitter) ((ParticleEmitter)c).Advance(Time.deltaTime);
 				}
 			}
-			foreach (Coroutine co in coroutines.ToArray()) if (Ready(co)) Resume(co);
 			GUI.BeginFrame();
 			Send("OnGUI");
 			GUI.EndFrame();
