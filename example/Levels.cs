@@ -39,11 +39,12 @@ namespace Example
 
 		public static Texture2D Tex(string name, int width = 64, int height = 64) { return new Texture2D(width, height) { name = name }; }
 
-		// A quad in the x/y plane with a renderer showing the texture.
-		public static Renderer Quad(GameObject go, Texture texture)
+		// A quad in the x/y plane, 1 by 1 unless given, with a renderer showing the texture.
+		public static Renderer Quad(GameObject go, Texture texture, float width = 1, float height = 1)
 		{
 			Mesh mesh = new Mesh();
-			mesh.vertices = new Vector3[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, 0.5f, 0) };
+			float x = width / 2, y = height / 2;
+			mesh.vertices = new Vector3[] { new Vector3(-x, -y, 0), new Vector3(x, -y, 0), new Vector3(-x, y, 0), new Vector3(x, y, 0) };
 			mesh.uv = new Vector2[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) };
 			go.AddComponent<MeshFilter>().mesh = mesh;
 			Renderer r = go.AddComponent<MeshRenderer>();

@@ -1,6 +1,7 @@
 // The "Logos" and "MainMenu" levels. Main camera at z -10 looking along +z; menu buttons in a column on
 // the left (z 0); the fade plane (z -1) covers all but the top right corner, where a click meets nothing;
-// the how-to, settings and extras planes (z -2) lie right of the buttons, their items in front of them.
+// the how-to, settings and extras planes (z -2) lie right of the buttons, their items in front of them; they
+// have no collider, so a click on their background meets the fade plane.
 using UnityEngine;
 
 namespace Example
@@ -22,12 +23,11 @@ namespace Example
 				waitBetweenFadesTime = 0.3f, fadeOutTime = 0.4f, waitAfterFadeOutTime = 0.2f };
 		}
 
-		// A hidden menu plane: a quad with a box collider and an opening clip of 0.5 s as its default clip.
-		static GameObject MenuPlane(string name, Vector3 position, Vector3 size, Transform parent = null)
+		// A hidden menu plane: a quad of the size and an opening clip of 0.5 s as its default clip.
+		static GameObject MenuPlane(string name, Vector3 position, Vector2 size)
 		{
-			GameObject go = Obj(name, position, parent);
-			Quad(go, Tex(name));
-			Box(go, size);
+			GameObject go = Obj(name, position);
+			Quad(go, Tex(name), size.x, size.y);
 			Anim(go, false, Clip(name + "Open", 0.5f, WrapMode.Once));
 			return go;
 		}
@@ -64,18 +64,20 @@ namespace Example
 			// Planes
 			MenuController menu = Add<MenuController>(Obj("Menu", Vector3.zero));
 			menu.gameLevelName = "Game";
-			menu.fadePlane = MenuPlane("FadePlane", new Vector3(-1, -0.5f, -1), new Vector3(12, 9, 0.1f));
-			menu.howToPlane = MenuPlane("HowToPlane", new Vector3(3, 0, -2), new Vector3(6, 7, 0.1f));
-			menu.settingsPlane = MenuPlane("SettingsPlane", new Vector3(3, 0, -2), new Vector3(6, 7, 0.1f));
+			menu.fadePlane = MenuPlane("FadePlane", new Vector3(-1, -0.5f, -1), new Vector2(12, 9));
+			Box(menu.fadePlane, new Vector3(12, 9, 0.1f));
+			menu.howToPlane = MenuPlane("HowToPlane", new Vector3(3, 0, -2), new Vector2(6, 7));
+			menu.settingsPlane = MenuPlane("SettingsPlane", new Vector3(3, 0, -2), new Vector2(6, 7));
 			string[] qualities = { "dusuk", "orta", "yuksek" };
 			for (int i = 0; i < 3; i++)
 				Item(qualities[i], new Vector3(0, 2 - 2 * i, -0.2f), new Vector3(4, 1.5f, 1), menu.settingsPlane.transform);
-			menu.extrasPlane = MenuPlane("ExtrasPlane", new Vector3(3, 0, -2), new Vector3(6, 7, 0.1f));
+			menu.extrasPlane = MenuPlane("ExtrasPlane", new Vector3(3, 0, -2), new Vector2(6, 7));
 
-			// Extras: a picture preview and a trailer preview on the extras plane
+			// Extras: a picture preview and a trailer preview on the extras plane; grown, a preview keeps its shape as its z
+			// scale is its y scale
 			Extras extras = menu.extras = Add<Extras>(Obj("Extras", Vector3.zero));
-			Item("PreviewPicture", new Vector3(-1.5f, 1.8f, -0.2f), new Vector3(2.4f, 1.8f, 1), menu.extrasPlane.transform);
-			GameObject movie = Item("PreviewMovie", new Vector3(1.5f, -1.8f, -0.2f), new Vector3(2.4f, 1.8f, 1), menu.extrasPlane.transform);
+			Item("PreviewPicture", new Vector3(-1.5f, 1.8f, -0.2f), new Vector3(2.4f, 1.8f, 1.8f), menu.extrasPlane.transform);
+			GameObject movie = Item("PreviewMovie", new Vector3(1.5f, -1.8f, -0.2f), new Vector3(2.4f, 1.8f, 1.8f), menu.extrasPlane.transform);
 			movie.renderer.sharedMaterial.mainTexture = new MovieTexture { name = "Trailer", duration = 1.5f };
 			Audio(movie, "TrailerSound", 1.5f);
 			GameObject play = Obj("play", Vector3.zero, movie.transform);

@@ -192,6 +192,7 @@ public class EnemyTests
 		Assert.Equal("100 150", Score.GetScore() + " " + Score.GetHighScore());
 		b.ReceiveDamage(10);
 		Assert.Equal("250 250", Score.GetScore() + " " + Score.GetHighScore());
+		PlayerPrefs.Reload();	// the program starts again
 		Host.Do("load Game");
 		Assert.Equal("0 250", Score.GetScore() + " " + Score.GetHighScore());
 	}

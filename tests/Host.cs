@@ -12,10 +12,19 @@ static class Host
 	static bool registered;
 	static StringWriter log;
 
+	// The tests' stored settings go to a file of their own, gone when they end.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void KeepSettingsApart()
+	{
+		PlayerPrefs.file = Path.Combine(Path.GetTempPath(), "PlayerPrefs-" + Guid.NewGuid() + ".txt");
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(PlayerPrefs.file);
+	}
+
 	public static void Load(string level)
 	{
 		if (!registered) { Levels.Register(); registered = true; }
 		Engine.Reset();
+		PlayerPrefs.DeleteAll();
 		log = new StringWriter();
 		Console.SetOut(log);
 		Commands.Run("load " + level);

@@ -81,7 +81,10 @@ public class MenuTests
 		Assert.Equal(QualityLevel.Fantastic, QualitySettings.currentLevel);
 		Host.Do("point dusuk", "click");
 		Assert.Equal(QualityLevel.Good, QualitySettings.currentLevel);
-		Assert.Equal("dusuk", PlayerPrefs.GetString("quality", null));
+		PlayerPrefs.Reload();	// the program starts again
+		QualitySettings.currentLevel = QualityLevel.Fastest;
+		Host.Do("load MainMenu");
+		Assert.Equal(QualityLevel.Good, QualitySettings.currentLevel);
 		PlayerPrefs.SetString("quality", "cok");
 		Host.Do("load MainMenu");
 		Assert.Contains("Error: Wrong qualitySetting: cok", Host.Log);
@@ -96,13 +99,9 @@ public class MenuTests
 		Host.Do("point ekstralar", "click", "wait 0.4", "point PreviewPicture", "click", "wait 0.4");
 		Transform picture = Host.Find("PreviewPicture").transform;
 		Assert.Equal(extras.grownPosition, picture.localPosition);
-		Assert.Equal(new Vector3(7.2f, 3, 3), picture.localScale);
+		Assert.Equal(new Vector3(4, 3, 3), picture.localScale);
 		Host.Do("point PreviewPicture", "click", "wait 0.4");
-		Assert.Equal(new Vector3(2.4f, 1.8f, 1), picture.localScale);
-		// A click outside closes the preview first.
-		Host.Do("point PreviewPicture", "click", "wait 0.4", Nothing, "click", "wait 0.4");
-		Assert.Equal(new Vector3(-1.5f, 1.8f, -0.2f), picture.localPosition);
-		Assert.NotNull(Host.Find("ExtrasPlane"));
+		Assert.Equal(new Vector3(2.4f, 1.8f, 1.8f), picture.localScale);
 		Host.Do("point PreviewMovie", "click", "wait 0.4");
 		GameObject movie = Host.Find("PreviewMovie");
 		Assert.True(((MovieTexture)movie.renderer.material.mainTexture).isPlaying);
@@ -111,9 +110,15 @@ public class MenuTests
 		Assert.False(music.isPlaying);
 		Host.Do("wait 1.8");
 		Assert.True(extras.ReadyToClose());
-		Assert.Equal(new Vector3(2.4f, 1.8f, 1), movie.transform.localScale);
+		Assert.Equal(new Vector3(2.4f, 1.8f, 1.8f), movie.transform.localScale);
 		Assert.NotNull(Host.Find("play"));
 		Assert.True(music.isPlaying);
+		// A click on the panel's background closes the open preview first, then the panel.
+		Host.Do("point PreviewPicture", "click", "wait 0.4", "mouse 761 650", "click", "wait 0.4");
+		Assert.Equal(new Vector3(-1.5f, 1.8f, -0.2f), picture.localPosition);
+		Assert.NotNull(Host.Find("ExtrasPlane"));
+		Host.Do("click", "wait 0.6");
+		Assert.Null(Host.Find("ExtrasPlane"));
 	}
 
 	[Fact]

@@ -43,6 +43,10 @@ public class ToolTests
 		LoadSender(ScoreServer.Server.FreePort());
 		Send("ali", "ali123");
 		Assert.True(Host.Shows("label Bağlantı hatası."));
+		// Started directly, without a carried score: the error is logged and the screen goes on.
+		Host.Load("ScoreSender");
+		Send("ali", "ali123");
+		Assert.Contains("Error: System.NullReferenceException", Host.Log);
 		Host.Do("gui Ana menü'ye dön");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}

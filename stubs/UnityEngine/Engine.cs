@@ -51,7 +51,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Destroys every object and sets the clock, input, GUI and stored settings back to their start.
+		// Destroys every object and sets the clock, input and GUI back to their start; stored settings stay.
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
@@ -61,7 +61,6 @@ namespace UnityEngine
 			fixedTime = 0;
 			Input.Reset();
 			GUI.Reset();
-			PlayerPrefs.DeleteAll();
 			Physics.Reset();
 		}
 
@@ -261,6 +260,7 @@ namespace UnityEngine
 		}
 
 		// Sends a message to a component: the method of that name on its class or a base, private or not.
+		// What it throws is logged as an error, and the frame goes on.
 		internal static object Call(Component c, string name, object arg, bool withArg)
 		{
 			string key = c.GetType().FullName + "." + name;
@@ -275,7 +275,7 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 1 ? new object[] { arg } : new object[0];
 			try { return m.Invoke(c, args); }
 			catch (TargetInvocationException e) {
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				Debug.LogError(e.InnerException);
 				return null;
 			}
 		}
@@ -303,7 +303,10 @@ namespace UnityEngine
 		static void Resume(Coroutine co)
 		{
 			if (co.done) return;
-			if (!co.routine.MoveNext()) {
+			bool more = false;
+			try { more = co.routine.MoveNext(); }
+			catch (Exception e) { Debug.LogError(e); }	// the coroutine ends
+			if (!more) {
 				co.done = true;
 				foreach (Coroutine waiting in coroutines.ToArray())
 					if (waiting.wait == co && Ready(waiting)) Resume(waiting);

@@ -72,14 +72,39 @@ namespace UnityEngine
 		public static QualityLevel currentLevel = QualityLevel.Good;
 	}
 
+	// Kept between runs in one small file (a line a key: name, type, value), read at the first use and
+	// written as they change. The host may point it elsewhere.
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> values = new Dictionary<string, object>();
+		public static string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
+		static Dictionary<string, object> stored;
+		static Dictionary<string, object> values
+		{
+			get {
+				if (stored != null) return stored;
+				stored = new Dictionary<string, object>();
+				if (File.Exists(file))
+					foreach (string line in File.ReadAllLines(file)) {
+						string[] f = line.Split('\t');
+						stored[f[0]] = f[1] == "int" ? (object)int.Parse(f[2]) : f[2];
+					}
+				return stored;
+			}
+		}
+		// The next use reads the file again, as a program started anew does.
+		public static void Reload() { stored = null; }
+		static void Set(string key, object value)
+		{
+			values[key] = value;
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, object> kv in values) lines.Add(kv.Key + "\t" + (kv.Value is int ? "int" : "string") + "\t" + kv.Value);
+			File.WriteAllLines(file, lines);
+		}
 		public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static void SetInt(string key, int value) { values[key] = value; }
+		public static void SetInt(string key, int value) { Set(key, value); }
 		public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static void SetString(string key, string value) { values[key] = value; }
-		public static void DeleteAll() { values.Clear(); }
+		public static void SetString(string key, string value) { Set(key, value); }
+		public static void DeleteAll() { values.Clear(); File.Delete(file); }
 	}
 
 	public static class Resources
