@@ -144,12 +144,13 @@ namespace Example
 			return Engine.Prefab(go);
 		}
 
-		// A fireball prefab: a moving trigger with a trail.
+		// A fireball prefab: a moving trigger with a blank placeholder quad and a trail.
 		static GameObject GameFireball(string name, GameObject explosion)
 		{
 			GameObject go = Obj(name, Vector3.zero);
 			Add<Rigidbody>(go);
 			Box(go, new Vector3(0.5f, 0.5f, 0.5f), true);
+			Quad(go, Tex(name), 0.5f, 0.5f);
 			Fireball f = name == "Fireball" ? Add<Fireball>(go) : Add<ChargedFireball>(go);
 			if (f is ChargedFireball) ((ChargedFireball)f).explosionRadius = 5;
 			f.explosionParticle = explosion;

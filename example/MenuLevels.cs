@@ -57,7 +57,7 @@ namespace Example
 				b.action = actions[i];
 				b.normalTexture = Tex(actions[i] + "Normal", 128, 32);
 				b.pressedTexture = Tex(actions[i] + "Pressed", 128, 32);
-				Quad(go, b.normalTexture);
+				Quad(go, b.normalTexture, 2.5f, 1);
 				Box(go, new Vector3(2.5f, 1, 0.1f));
 			}
 

@@ -59,16 +59,71 @@ namespace Example
 
 		static Vector3 Center(GameObject go) { return go.collider != null ? go.collider.bounds.center : go.transform.position; }
 
+		static string N(float f) { return f.ToString("0.##", CultureInfo.InvariantCulture); }
+
+		// The screen and speakers of the stand-in: a line for the state, the GUI, each shown object, each
+		// GUITexture, each object whose animation plays and each audio source that plays.
 		static void Look()
 		{
-			Console.WriteLine("level " + Application.loadedLevelName + ", time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture));
+			Console.WriteLine("level " + Application.loadedLevelName + ", time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture)
+				+ ", time scale " + N(Time.timeScale) + ", quality " + QualitySettings.currentLevel + ", cursor " + (Screen.showCursor ? "shown" : "hidden")
+				+ (Screen.fullScreen ? ", full screen" : ", windowed"));
 			foreach (string s in GUI.Shown) Console.WriteLine("  gui " + s);
 			Camera cam = ViewCamera();
 			foreach (GameObject go in Engine.Objects) {
-				if (!go.active || go.renderer == null || !go.renderer.enabled || cam == null) continue;
-				Vector3 p = cam.WorldToScreenPoint(Center(go));
-				if (p.z > 0) Console.WriteLine("  " + go.name + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y));
+				if (!go.active) continue;
+				Renderer r = go.renderer;
+				Vector3 p = cam == null ? Vector3.zero : cam.WorldToScreenPoint(Center(go));
+				if (r != null && r.enabled && p.z > 0)
+					Console.WriteLine("  " + go.name + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y) + Size(go, cam) + Shows(r.sharedMaterial));
+				if (go.guiTexture != null && go.guiTexture.enabled)
+					Console.WriteLine("  " + go.name + " (gui texture) at " + Mathf.RoundToInt(go.transform.position.x * Screen.width) + " "
+						+ Mathf.RoundToInt(go.transform.position.y * Screen.height) + ", " + (go.guiTexture.texture == null ? "no texture" : go.guiTexture.texture.name));
+				string clips = "";
+				if (go.animation != null && go.animation.enabled)
+					foreach (AnimationState a in go.animation) if (a.enabled) clips += (clips.Length > 0 ? ", " : "") + a.name;
+				if (clips.Length > 0) Console.WriteLine("  " + go.name + " plays " + clips);
+				foreach (AudioSource a in go.GetComponents<AudioSource>())
+					if (a.enabled && a.isPlaying)
+						Console.WriteLine("  " + go.name + " sounds " + (a.clip == null ? "nothing" : a.clip.name) + (a.volume < 1 ? ", volume " + N(a.volume) : ""));
 			}
+		}
+
+		// The size on screen in pixels of the object's mesh, or of its collider where it has no mesh.
+		static string Size(GameObject go, Camera cam)
+		{
+			MeshFilter filter = go.GetComponent<MeshFilter>();
+			Vector3[] points;
+			if (filter != null && filter.mesh != null) {
+				points = filter.mesh.vertices;
+				for (int i = 0; i < points.Length; i++) points[i] = go.transform.TransformPoint(points[i]);
+			}
+			else if (go.collider != null) {
+				Bounds b = go.collider.bounds;
+				points = new Vector3[8];
+				for (int i = 0; i < 8; i++)
+					points[i] = b.center + Vector3.Scale(b.extents, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1));
+			}
+			else return "";
+			float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
+			foreach (Vector3 w in points) {
+				Vector3 p = cam.WorldToScreenPoint(w);
+				if (p.z <= 0) return "";
+				minX = Mathf.Min(minX, p.x); maxX = Mathf.Max(maxX, p.x);
+				minY = Mathf.Min(minY, p.y); maxY = Mathf.Max(maxY, p.y);
+			}
+			return points.Length == 0 ? "" : ", " + Mathf.RoundToInt(maxX - minX) + "x" + Mathf.RoundToInt(maxY - minY);
+		}
+
+		// The texture's name (whether a movie plays), the alpha below 1 and the texture offset when not zero.
+		static string Shows(Material m)
+		{
+			if (m == null) return "";
+			string s = m.mainTexture == null ? ", no texture" : ", " + m.mainTexture.name;
+			if (m.mainTexture is MovieTexture) s += ((MovieTexture)m.mainTexture).isPlaying ? " (playing)" : " (stopped)";
+			if (m.color.a < 1) s += ", alpha " + N(m.color.a);
+			if (m.mainTextureOffset.x != 0 || m.mainTextureOffset.y != 0) s += ", offset " + N(m.mainTextureOffset.x) + " " + N(m.mainTextureOffset.y);
+			return s;
 		}
 	}
 }
