@@ -22,6 +22,7 @@ public class GameGUIController : MonoBehaviour {
 
 	bool isDead;
 	bool hasSentScore = false;
+	bool sendingScore;
 	bool _gotError;
 	string _errorString;
 	void Start () {
@@ -47,7 +48,7 @@ public class GameGUIController : MonoBehaviour {
 		{
 			if (buttonsEnabled) CheckButtons(hit.collider);
 			if (!hit.collider.GetComponent<Button>()) SetButtonsToDefault();
-		}else if (Input.GetMouseButtonDown(0)){
+		}else if (Input.GetMouseButtonDown(0) && !isDead){
 			GameplayController.DoButtonAction("continue");
 		}
 	}
@@ -127,7 +128,7 @@ public class GameGUIController : MonoBehaviour {
 		option [1] = GUILayout.MinHeight(80);
 
 		if (isDead) {
-			GUI.enabled = !hasSentScore;
+			GUI.enabled = !hasSentScore && !sendingScore;
 
 			GUILayout.BeginArea(new Rect(Screen.width / 2 - Screen.width / 6, Screen.height / 2, Screen.width / 3, Screen.height / 6));
 			if (GUILayout.Button ("SKORU YOLLA", option)) {
@@ -165,8 +166,10 @@ public class GameGUIController : MonoBehaviour {
 	}
 
 	IEnumerator SendS() {
+		sendingScore = true;
 		WWW sendScore = new WWW (portalAddress + Score.GetScore());
 		yield return sendScore;
+		sendingScore = false;
 		if (sendScore.error == null) {
 			hasSentScore = true;
 		}else{

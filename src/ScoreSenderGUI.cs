@@ -70,7 +70,7 @@ public class ScoreSenderGUI : MonoBehaviour {
 			GUILayout.Label("Şifre:");
 			password = GUILayout.PasswordField(password, '*');
 			
-			GUI.enabled = (!sendInProgress && !sendSuccessful);
+			GUI.enabled = (sc && !sendInProgress && !sendSuccessful);
 			
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();

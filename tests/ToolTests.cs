@@ -43,10 +43,9 @@ public class ToolTests
 		LoadSender(ScoreServer.Server.FreePort());
 		Send("ali", "ali123");
 		Assert.True(Host.Shows("label Bağlantı hatası."));
-		// Started directly, without a carried score: the error is logged and the screen goes on.
+		// Started directly, without a carried score, there is nothing to send.
 		Host.Load("ScoreSender");
-		Send("ali", "ali123");
-		Assert.Contains("Error: System.NullReferenceException", Host.Log);
+		Assert.True(Host.Shows("button SKORU GÖNDER (disabled)"));
 		Host.Do("gui Ana menü'ye dön");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
