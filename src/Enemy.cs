@@ -231,8 +231,7 @@ public class Enemy : Mortal, IDamageReceiver, ISearchMonitor, IRadarReceiver
 		castFrom = castTo = t.position;
 		castFrom.y = castFromHeight;
 		castTo.y = castToHeight;
-		RaycastHit hit;
-		hit = new RaycastHit();
+		RaycastHit hit = new RaycastHit();
 		int castMask = (1 << terrainLayerValue) | (1 << walkableLayerValue);
 		if(Physics.Linecast(castFrom, castTo, out hit, castMask))
 		{

@@ -46,7 +46,7 @@ public class EnemyAudioManager : MonoBehaviour {
 			foreach(var e in enemiesRequestingAttack) {
 				averagePosition += e.transform.position;
 			}
-			averagePosition /= (float)enemiesRequestingAttack.Count;
+			averagePosition /= enemiesRequestingAttack.Count;
 			t.position = averagePosition;
 		}
 	}

@@ -19,7 +19,7 @@ public class MenuController : MonoBehaviour {
 	}
 	
 	void Start () {
-		menuGUI = (MenuGUIController)(FindObjectOfType(typeof(MenuGUIController)) as MenuGUIController);
+		menuGUI = FindObjectOfType(typeof(MenuGUIController)) as MenuGUIController;
 	}
 	
 	public void DoButtonAction(string action) {
@@ -137,10 +137,10 @@ public class MenuController : MonoBehaviour {
 	
 	IEnumerator PlayAnimation (GameObject go, int direction) {
 		go.SetActiveRecursively(true);
-		Animation fadeAnimation = (Animation)go.animation;
+		Animation fadeAnimation = go.animation;
 		AnimationState animState = fadeAnimation[fadeAnimation.clip.name];
-		animState.speed = (float)direction;
-		animState.normalizedTime = (float)(direction>0 ? 0 : 1);
+		animState.speed = direction;
+		animState.normalizedTime = direction>0 ? 0 : 1;
 		fadeAnimation.Play();
 		yield return new WaitForSeconds(animState.length/Mathf.Abs(direction));
 		if (direction<0)

@@ -9,7 +9,7 @@ public class MenuGUIController : MonoBehaviour {
 	public bool buttonsEnabled = true;
 
 	void Start () {
-		menu = (MenuController)(FindObjectOfType(typeof(MenuController)) as MenuController);
+		menu = FindObjectOfType(typeof(MenuController)) as MenuController;
 		SetButtonsToDefault();
 	}
 	

@@ -153,7 +153,7 @@ public class Player : Mortal
 				else if (Input.GetMouseButtonUp(0))
 				{
 					float timeSpent = Time.time - chargeLoopStartTime;
-					timeSpent = Mathf.Min(timeSpent, (chargeMaximumLoopTime));
+					timeSpent = Mathf.Min(timeSpent, chargeMaximumLoopTime);
 					
 					if (timeSpent < chargeMinimumLoopTime)
 					{

@@ -108,7 +108,7 @@ public class ScoreSenderGUI : MonoBehaviour {
 		byte[] pass = md5.ComputeHash(Encoding.Default.GetBytes(password));
 		StringBuilder builder = new StringBuilder();
 		for (int i = 0; i < pass.Length; ++i) {
-			builder.Append(pass[i].ToString("x2"));;
+			builder.Append(pass[i].ToString("x2"));
 		}
 		
 		// Set the formdata
