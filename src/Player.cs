@@ -383,6 +383,6 @@ public class Player : Mortal
 	
 	void SetHealthBarPercentage()
 	{
-		healthBar.SetPercentage(health / 100.0f);
+		healthBar.SetPercentage(health / maxHealth);
 	}
 }

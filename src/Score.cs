@@ -11,7 +11,7 @@ public class Score  {
 	{
         playerScore += score;
 
-        int previousHighScore = PlayerPrefs.GetInt(highScoreString, 0);
+        int previousHighScore = PlayerPrefs.GetInt(highScoreString, defaultHighScore);
         if (playerScore > previousHighScore)
         {
             PlayerPrefs.SetInt(highScoreString, playerScore);
@@ -31,11 +31,11 @@ public class Score  {
     
 	public static int GetHighScore()
 	{
-		return PlayerPrefs.GetInt(highScoreString, 0);
+		return PlayerPrefs.GetInt(highScoreString, defaultHighScore);
 	}
 	public static void ResetHighScore()
 	{
-		PlayerPrefs.SetInt(highScoreString, 0);
+		PlayerPrefs.SetInt(highScoreString, defaultHighScore);
 	}
     
 }
