@@ -48,8 +48,8 @@ public class Boss : Enemy {
 				return;
 			}
 			// Also check if player has strayed far from current destination...
-			float distFromPlayer = Vector3.Distance(Player.singleton.Position, destination);
-			if(distFromPlayer>playerDistanceFromDestinationThreshold)
+			float playerDistFromDestination = Vector3.Distance(Player.singleton.Position, destination);
+			if(playerDistFromDestination>playerDistanceFromDestinationThreshold)
 				GoTo(Player.singleton.Position);
 			
 			// Play walking animation

@@ -132,7 +132,7 @@ public class GameGUIController : MonoBehaviour {
 
 			GUILayout.BeginArea(new Rect(Screen.width / 2 - Screen.width / 6, Screen.height / 2, Screen.width / 3, Screen.height / 6));
 			if (GUILayout.Button ("SKORU YOLLA", option)) {
-				StartCoroutine (SendS ());
+				StartCoroutine (SendScore ());
 			}
 			GUILayout.EndArea();
 
@@ -165,7 +165,7 @@ public class GameGUIController : MonoBehaviour {
 		}
 	}
 
-	IEnumerator SendS() {
+	IEnumerator SendScore() {
 		sendingScore = true;
 		WWW sendScore = new WWW (portalAddress + Score.GetScore());
 		yield return sendScore;

@@ -225,21 +225,21 @@ public class Player : Mortal
 			return;
 		}
 		
-		GameObject _p = (currentAttack == Attacks.charge) ? chargedProjectilePrefab : projectilePrefab;
-		GameObject pr = Instantiate(_p, handTransform.position, Quaternion.identity) as GameObject;
-		Fireball p = pr.GetComponent<Fireball>();
+		GameObject prefab = (currentAttack == Attacks.charge) ? chargedProjectilePrefab : projectilePrefab;
+		GameObject projectileGO = Instantiate(prefab, handTransform.position, Quaternion.identity) as GameObject;
+		Fireball fireball = projectileGO.GetComponent<Fireball>();
 		
 		if (currentAttack == Attacks.basic)
-			p.Damage = basicAttackDamage;
+			fireball.Damage = basicAttackDamage;
 		else if (currentAttack == Attacks.charge)
 		{
-			p.Damage = chargeAttackDamage;
+			fireball.Damage = chargeAttackDamage;
 			ResetFlamingSphere();
 		}
 		else if (currentAttack == Attacks.biggerbasic)
 		{
-			p.Damage = biggerBasicAttackDamage;
-			p.transform.localScale *= 1.4f;	// scale comes from charge scaling factor
+			fireball.Damage = biggerBasicAttackDamage;
+			fireball.transform.localScale *= 1.4f;	// scale comes from charge scaling factor
 		}
 		
 		float _projectileSpeed = projectileSpeed;
@@ -260,7 +260,7 @@ public class Player : Mortal
 		}
 		Vector3 velocity = (destination - handTransform.position).normalized;
 			
-		p.rigidbody.velocity = velocity * _projectileSpeed;
+		fireball.rigidbody.velocity = velocity * _projectileSpeed;
 		
 		if (fireballSound != null)
 			AudioSource.PlayClipAtPoint(fireballSound, handTransform.position, 0.2f);

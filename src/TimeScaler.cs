@@ -7,7 +7,7 @@ public class TimeScaler : MonoBehaviour {
 	public float minTimeScale;
 	public float maxTimeScale;
 
-	static float defaultFixedTimeScale = 0.02f;
+	static float defaultFixedDeltaTime = 0.02f;
 
 	void Awake ()
 	{
@@ -40,7 +40,7 @@ public class TimeScaler : MonoBehaviour {
 			Time.fixedDeltaTime = 0;
 		} else {
 			Time.timeScale = newTimeScale;
-			Time.fixedDeltaTime = defaultFixedTimeScale / (1f / Time.timeScale);
+			Time.fixedDeltaTime = defaultFixedDeltaTime / (1f / Time.timeScale);
 		}
 	}
 	
