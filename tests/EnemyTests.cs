@@ -54,7 +54,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void Job13_Fireballs()
+	public void Fireballs()
 	{
 		Load();
 		Enemy a = Spawn(0, 12, 100, true), b = Spawn(2, 12, 100, true), c = Spawn(12, 12, 100, true);
@@ -69,7 +69,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void Job14_Pickups()
+	public void Pickups()
 	{
 		Load();
 		Player p = Player.singleton;
@@ -96,7 +96,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void Job15_EnemySpawning()
+	public void EnemySpawning()
 	{
 		EnemyManager m = Load(true);
 		float wanted = m.wantedEnemyCount.CurrentValue;
@@ -123,7 +123,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void Job16_EnemyBehaviour()
+	public void EnemyBehaviour()
 	{
 		Load();
 		Enemy far = Spawn(3, 34), near = Spawn(-6, 0, 8);
@@ -157,7 +157,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void Job17_Boss()
+	public void BossFights()
 	{
 		Load();
 		Player p = Player.singleton;
@@ -181,7 +181,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void Job21_ScoreAndHighScore()
+	public void ScoreAndHighScore()
 	{
 		Load();
 		PlayerPrefs.SetInt("HighScore", 150);

@@ -5,7 +5,7 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11, 12, 18, 19, 20, 25: intro, player and menus of the example's "Game" level.
+// Intro, player and menus of the example's "Game" level.
 public class GameTests
 {
 	// Loads the level; without the intro, the enemy side is switched off: only the player acts.
@@ -21,7 +21,7 @@ public class GameTests
 	static int Count(string name) { return Engine.Objects.Count(go => go.name == name); }
 
 	[Fact]
-	public void Job11_GameIntro()
+	public void GameIntroPlays()
 	{
 		Player player = Start(false);
 		GameIntro intro = Host.Get<GameIntro>("GameIntro");
@@ -54,7 +54,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void Job12_PlayerAttacks()
+	public void PlayerAttacks()
 	{
 		Player player = Start();
 		Host.Do("mouse 700 250", "down", "wait 0.3");
@@ -92,7 +92,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void Job18_PlayerHealthAndDeath()
+	public void PlayerHealthAndDeath()
 	{
 		Player player = Start();
 		MeshFilter bar = Host.Get<MeshFilter>("HealthBar");
@@ -115,7 +115,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void Job19_PauseMenu()
+	public void PauseMenu()
 	{
 		Start();
 		Host.Do("key Escape");
@@ -138,7 +138,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void Job20_SendScoreToPortal()
+	public void SendScoreToPortal()
 	{
 		int port = ScoreServer.Server.FreePort();
 		Levels.ScoreServer = "http://127.0.0.1:" + port;
@@ -163,7 +163,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void Job25_TimeScaleKeys()
+	public void TimeScaleKeys()
 	{
 		Start();
 		Host.Do("key LeftBracket");

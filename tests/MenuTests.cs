@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-10: the example's "Logos" and "MainMenu" levels.
+// The example's "Logos" and "MainMenu" levels.
 public class MenuTests
 {
 	const string Nothing = "mouse 1020 760"; // the top right corner: no collider there
@@ -22,7 +22,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job01_LogoSplash()
+	public void LogoSplash()
 	{
 		Host.Load("Logos");
 		Material mat = Host.Get<ShowLogos>("Logo").logoRenderer.material;
@@ -42,7 +42,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job02_MenuButtons()
+	public void MenuButtons()
 	{
 		Host.Load("MainMenu");
 		Host.Do("point ekstralar", "wait 0.1");
@@ -54,7 +54,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job03_HowToPanel()
+	public void HowToPanel()
 	{
 		Host.Load("MainMenu");
 		var gui = Host.Get<MenuGUIController>("MenuGUI");
@@ -72,7 +72,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job04_QualitySetting()
+	public void QualitySetting()
 	{
 		Host.Load("MainMenu");
 		Assert.Equal(QualityLevel.Beautiful, QualitySettings.currentLevel);
@@ -91,7 +91,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job05_ExtrasPanel()
+	public void ExtrasPanel()
 	{
 		Host.Load("MainMenu");
 		var extras = Host.Get<Extras>("Extras");
@@ -122,7 +122,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job06_MenuCharacter()
+	public void MenuCharacter()
 	{
 		UnityEngine.Random.seed = 3;
 		Host.Load("MainMenu");
@@ -152,7 +152,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job07_Cursor()
+	public void CursorFollowsPointer()
 	{
 		Screen.showCursor = true;
 		Host.Load("MainMenu");
@@ -162,7 +162,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job08_ScrollingTexture()
+	public void ScrollingTexture()
 	{
 		Host.Load("MainMenu");
 		Material mat = Host.Find("Clouds").renderer.material;
@@ -175,7 +175,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job09_FitPlaneToTexture()
+	public void PlaneFitsTexture()
 	{
 		Host.Load("MainMenu");
 		GameObject logo = Host.Find("GameLogo");
@@ -195,7 +195,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job10_LoopingSoundWithPauses()
+	public void LoopingSoundWithPauses()
 	{
 		Host.Load("MainMenu");
 		AudioSource source = Host.Get<WaitLoopSound>("WaitLoopSound").source;

@@ -24,7 +24,7 @@ public class ToolTests
 	}
 
 	[Fact]
-	public void Job22_ScoreSenderScreen()
+	public void ScoreSenderScreen()
 	{
 		int port = ScoreServer.Server.FreePort();
 		using (ScoreServer.Server server = new ScoreServer.Server(port, Path.Combine(AppContext.BaseDirectory, "users.txt"))) {
@@ -51,7 +51,7 @@ public class ToolTests
 	}
 
 	[Fact]
-	public void Job23_AnimationViewer()
+	public void AnimationViewerBrowsesClips()
 	{
 		Host.Load("AnimationViewer");
 		Host.Do("wait 0.1");
@@ -75,7 +75,7 @@ public class ToolTests
 	}
 
 	[Fact]
-	public void Job24_GameplaySimulation()
+	public void SimulationWritesData()
 	{
 		string file = Path.GetFullPath("SimulationData.csv");
 		try {
